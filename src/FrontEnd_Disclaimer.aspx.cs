@@ -8,14 +8,10 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using FT.MarginTradingCloudSearch;
 using FT.GenericBL;
 using FT.TradingBL;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using FT.BaseClasses;
-using FT.BusinessAccessLayer;
 using System.Data.SqlClient;
-using FT.TradingBLL;
 public partial class FrontEnd_Disclaimer : System.Web.UI.Page
 {
 
