@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.Common;
 using System.Collections.Specialized;
 using System.Text;
 using System.Web;
@@ -128,10 +129,12 @@ public partial class FrontEnd_Disclaimer : System.Web.UI.Page
                     }
                 }
                 string connectionString = string.Empty;
-                connectionString = ("Server=" + (DBIP
-                                 + ("; DataBase=" + ((DBName
-                                     + ("; Uid=" + ((DBUID
-                                         + ("; Pwd=" + DBPWD)))))))));
+                DbConnectionStringBuilder connectionBuilder = new DbConnectionStringBuilder();
+                connectionBuilder["Server"] = DBIP;
+                connectionBuilder["DataBase"] = DBName;
+                connectionBuilder["Uid"] = DBUID;
+                connectionBuilder["Pwd"] = DBPWD;
+                connectionString = connectionBuilder.ConnectionString;
 
 
                 Database database = DatabaseFactory.CreateDatabase(connectionString, true);
@@ -150,6 +153,7 @@ public partial class FrontEnd_Disclaimer : System.Web.UI.Page
                         }
                     }
                     strRes = FrontEnd_Disclaimer.ProcessDataTable(dtNew, Convert.ToString(colsep), Convert.ToString(rowsep));
+                    Page.Response.ContentType = "text/plain";
                     Page.Response.Write(strRes);
                     return true;
 
