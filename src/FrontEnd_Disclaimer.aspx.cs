@@ -51,13 +51,13 @@ public partial class FrontEnd_Disclaimer : System.Web.UI.Page
             try
             {
                 //New changes for the Web application encountering the crypto form(missed in kc link)
-                string strtype = Convert.ToString(Request.QueryString["type"]);
+                string strtype = Request.QueryString["type"];
 
                 if (strtype == "1" || strtype == "2")
                 {
                     if (Request.QueryString["enct"] != null)
                     {
-                        string strSecureCode = Convert.ToString(Request.QueryString["enct"]);
+                        string strSecureCode = Request.QueryString["enct"];
 
                         if (strtype == "1")
                         {
@@ -125,7 +125,7 @@ public partial class FrontEnd_Disclaimer : System.Web.UI.Page
                 {
                     for (int i = 0; i <= strSeq.Length - 1; i++)
                     {
-                        dtNew.Columns.Add(strSeq[i].Trim().ToString());
+                        dtNew.Columns.Add(strSeq[i].Trim());
                     }
                 }
                 string connectionString = string.Empty;
@@ -149,10 +149,10 @@ public partial class FrontEnd_Disclaimer : System.Web.UI.Page
                         dtNew.Rows.Add(dr);
                         for (int c = 0; c <= strSeq.Length - 1; c++)
                         {
-                            dtNew.Rows[r][strSeq[c].Trim().ToString()] = dsRes.Tables[0].Rows[r][strSeq[c].Trim().ToString()];
+                            dtNew.Rows[r][strSeq[c].Trim()] = dsRes.Tables[0].Rows[r][strSeq[c].Trim()];
                         }
                     }
-                    strRes = FrontEnd_Disclaimer.ProcessDataTable(dtNew, Convert.ToString(colsep), Convert.ToString(rowsep));
+                    strRes = FrontEnd_Disclaimer.ProcessDataTable(dtNew, colsep, rowsep);
                     Page.Response.ContentType = "text/plain";
                     Page.Response.Write(strRes);
                     return true;
