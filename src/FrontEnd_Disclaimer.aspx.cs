@@ -62,7 +62,7 @@ public partial class FrontEnd_Disclaimer : System.Web.UI.Page
                         if (strtype == "1")
                         {
                             //Base64 decoding of the parameters
-                            string unzipString = string.Empty;
+                            string decodedQuery = string.Empty;
                             byte[] base64DecodedBytes = null;
                             try
                             {
@@ -75,11 +75,11 @@ public partial class FrontEnd_Disclaimer : System.Web.UI.Page
                             }
                             if (base64DecodedBytes != null)
                             {
-                                unzipString = System.Text.Encoding.ASCII.GetString(base64DecodedBytes);
+                                decodedQuery = System.Text.Encoding.ASCII.GetString(base64DecodedBytes);
 
                             }
-                            FT.GenericBL.ErrorLog.WriteLog("Disclaimer.aspx", "3.DisclaimerParameter", MaskPassword(unzipString));
-                            nvQS = HttpUtility.ParseQueryString(unzipString);
+                            FT.GenericBL.ErrorLog.WriteLog("Disclaimer.aspx", "3.DisclaimerParameter", MaskPassword(decodedQuery));
+                            nvQS = HttpUtility.ParseQueryString(decodedQuery);
                         }
                         else if (strtype == "2")
                         {
